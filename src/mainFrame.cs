@@ -142,6 +142,8 @@ namespace 学籍卡打印
             // each page be handled once. Only the browser on the selected tab is checked.
             if (e.Url.ToString() != myWebBrowser.Url.ToString()) return;
             if (myWebBrowser.ReadyState != WebBrowserReadyState.Complete) return;
+            // 页面脚本中的 JsAndCSharpInteraction 即 window.external（ObjectForScripting，本窗体）
+            ((IHTMLWindow2)myWebBrowser.Document.Window.DomWindow).execScript("var JsAndCSharpInteraction=window.external;", "javascript");
 
             if (myWebBrowser.Url.ToString().IndexOf("z_stdzzlrkxk_stdzzlrkxx_xxsrk.do") != -1)
             {
@@ -466,13 +468,80 @@ namespace 学籍卡打印
             return flag;
         }
 
+        public mainFrame()
+        {
+            InitializeComponent();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void mainFrame_Load(object sender, EventArgs e)
         {
+            // config.ini 在程序目录下，[update] 的 urlchange 是网址，zcm 是注册码
+            Ininame = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini");
+            host_url = ReadIni("update", "urlchange", "");
+            keyss = new string[] { "zcm" };
+            xxid = "";
+            foreach (TabPage tp in new TabPage[] { tabPage1, tabPage2 })
+            {
+                EWebBrowser myWebBrowser = new EWebBrowser();
+                myWebBrowser.Dock = DockStyle.Fill;
+                myWebBrowser.ObjectForScripting = this;
+                myWebBrowser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(myWebBrowser_DocumentCompleted);
+                myWebBrowser.NewWindow += new CancelEventHandler(myWebBrowser_NewWindow);
+                myWebBrowser.Navigating += new WebBrowserNavigatingEventHandler(myWebBrowser_Navigating);
+                tp.Controls.Add(myWebBrowser);
+            }
+            Navigate(host_url);
+        }
 
+        /// <summary>
+        /// 当前标签页的浏览器打开网址
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+        private void Navigate(string address)
+        {
+            TabPage tp = tabControlMyTab.SelectedTab;
+            EWebBrowser myWebBrowser = ((EWebBrowser)tp.Controls[0]);
+            myWebBrowser.Navigate(address);
+        }
 
+        /// <summary>
+        /// 学校识别后打开学籍卡打印页面
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+        private void printXjk(bool zcc, string host_url, string xxid, string xxmc)
+        {
+            this.Text = "学籍数据批量维护程序--" + xxmc;
+            tabControlMyTab.SelectedIndex = 1;
+            TabPage tp = tabControlMyTab.TabPages[1];
+            EWebBrowser myWebBrowser = ((EWebBrowser)tp.Controls[0]);
+            myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xh=" + xxid);
+        }
 
+        /// <summary>
+        /// 页面脚本 JsAndCSharpInteraction.OnOpenWindow：xsxxSave: 后的 JSON 里 xsxx 作为保存页面的参数
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnOpenWindow(string parmValue)
+        {
+            if (parmValue.StartsWith("xsxxSave:"))
+            {
+                Dictionary<string, string> url_data = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<Dictionary<string, string>>(parmValue.Substring("xsxxSave:".Length));
+                TabPage tp = tabControlMyTab.SelectedTab;
+                EWebBrowser myWebBrowser = ((EWebBrowser)tp.Controls[0]);
+                myWebBrowser.Url = new Uri(host_url + "xsd_glgl_renkouxkgb_add.jsp?xsxx=" + Uri.EscapeDataString(url_data["xsxx"]));
+            }
+        }
 
+        /// <summary>
+        /// 页面脚本 JsAndCSharpInteraction.RefreshJsWebBrowser：刷新批量打印页面
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+        public void RefreshJsWebBrowser()
+        {
+            TabPage tp = this.tabControlMyTab.TabPages[1];
+            EWebBrowser myWebBrowser = ((EWebBrowser)tp.Controls[0]);
+            myWebBrowser.Refresh();
         }
         /// <summary>
         /// Clearing the unload handlers on the login tab's page stops the site's leave handlers
