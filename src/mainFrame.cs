@@ -568,7 +568,7 @@ namespace 学籍卡打印
         {
             Color rh;
             if (dataGridView1.Rows[e.RowIndex].Selected)
-                rh = dataGridView1.RowsDefaultCellStyle.SelectionForeColor;
+                rh = dataGridView1.RowHeadersDefaultCellStyle.SelectionForeColor;
             else
                 rh = dataGridView1.RowHeadersDefaultCellStyle.ForeColor;
             using (SolidBrush b = new SolidBrush(rh))
