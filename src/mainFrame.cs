@@ -892,7 +892,15 @@ namespace 学籍卡打印
                                 {
                                     timer2.Stop();
                                 }
-                                myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                if (jls == dataGridView1.Rows.Count || (jls == dataGridView1.Rows.Count - 1 && dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString().Length != 32))
+                                {
+                                    timer2.Stop();
+                                    myWebBrowser.Document.Body.InnerText = "数据写入完毕，请核查系统中数据，如有问题请更正可采用JK学号登陆方式登陆学籍系统重传Excel文件，正常学生可不重传！";
+                                }
+                                else
+                                {
+                                    myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                }
                             }
                         }
 
@@ -938,9 +946,9 @@ namespace 学籍卡打印
                                 {
                                     timer2.Stop();
                                 }
-                                // If the row skipped to is the last one and has no valid id, the
-                                // batch ends here.
-                                if (jls == dataGridView1.Rows.Count - 1 && dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString().Length != 32)
+                                // If the skipped row was the last one, or the row skipped to is the last
+                                // one and has no valid id, the batch ends here.
+                                if (jls == dataGridView1.Rows.Count || (jls == dataGridView1.Rows.Count - 1 && dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString().Length != 32))
                                 {
                                     timer2.Stop();
                                     myWebBrowser.Document.Body.InnerText = "数据写入完毕，请核查系统中数据，如有问题请更正可采用JK学号登陆方式登陆学籍系统重传Excel文件，正常学生可不重传！";
