@@ -286,15 +286,17 @@ namespace 学籍卡打印
                 if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 {
                     filepath = openFileDialog1.FileName.ToString();
+                    OleDbConnection conn = null;
                     try
                     {
                         // HDR=YES makes the first row the column names. The grid reads cells by
                         // these names (姓名, 身份证件号 and others), so renaming a header throws later.
-                        // IMEX=1 reads mixed-type columns as text.
+                        // IMEX=1 reads mixed-type columns as text. An .xls file is read as Excel 8.0,
+                        // any other as Excel 12.0 Xml (.xlsx).
                         string strConnection =
                        "Provider=Microsoft.ACE.OLEDB.12.0;" +
-                       "Data Source = " + filepath + ";Extended Properties='Excel 12.0 Xml;HDR=YES;IMEX=1';";
-                        OleDbConnection conn = new OleDbConnection(strConnection);
+                       "Data Source = " + filepath + ";Extended Properties='" + (filepath.ToLower().EndsWith(".xls") ? "Excel 8.0" : "Excel 12.0 Xml") + ";HDR=YES;IMEX=1';";
+                        conn = new OleDbConnection(strConnection);
                         conn.Open();
 
                         string strExcel = "";  //查询语句
@@ -347,7 +349,11 @@ namespace 学籍卡打印
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show("Excel上传出错：" + ex.ToString().Substring(0, 256), "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show("Excel上传出错：" + ex.ToString().Substring(0, Math.Min(256, ex.ToString().Length)), "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    finally
+                    {
+                        if (conn != null) conn.Close();
                     }
 
                 }
