@@ -173,6 +173,7 @@ namespace 学籍卡打印
                     MessageBox.Show("学校编号不正确，请向技术人员索取！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Close();
                     Application.Exit();
+                    return;
                 }
                 zcc = zc(xxid + "_xjk_txt");
                 // A xqdm of "1133" turns on full mode whatever the key check returned.
