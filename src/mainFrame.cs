@@ -23,10 +23,10 @@ namespace 学籍卡打印
         /// jls is the index of the grid row being processed. Both timers read and advance it.
         /// </summary>
         public int jls;
-        public int ddsj;
         /// <summary>
         /// ddsj counts timer2 ticks since the last navigation.
         /// </summary>
+        public int ddsj;
         public int n;
         /// <summary>
         /// xz set to "A" selects the direct-print message on the card page. Any other value selects
