@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using mshtml;
 using SHDocVw;
@@ -67,7 +66,6 @@ namespace 学籍卡打印
         /// <param name="Ident">键</param> 
         /// <param name="Value">键值 </param> 
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteIni(string Section, string Ident, string Value)
         {
             // A false return from the API becomes an ApplicationException, so callers must handle
@@ -85,7 +83,6 @@ namespace 学籍卡打印
         /// <param name="Ident">键</param> 
         /// <param name="Default">无键或者值时返回的默认值</param> 
         /// <returns>String 型键值</returns> 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public string ReadIni(string Section, string Ident, string Default)
         {
             Byte[] Buffer = new Byte[65535];
@@ -99,14 +96,12 @@ namespace 学籍卡打印
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripAddress_KeyDown(object sender, KeyEventArgs e)
         {
 
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         void myWebBrowser_NewWindow(object sender, CancelEventArgs e)
         {
             MessageBox.Show("禁止弹出新窗口！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -114,13 +109,11 @@ namespace 学籍卡打印
             // DocumentCompleted hooks run.
             e.Cancel = true;
         }
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         void myWebBrowser_Navigating(object sender,
                              WebBrowserNavigatingEventArgs e)
         {
 
         }
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         void WebBrowser_BeforeNavigate2(
                                  Object pDisp, ref Object URL,
                                  ref Object Flags, ref Object TargetFrameName,
@@ -131,8 +124,6 @@ namespace 学籍卡打印
         }
 
         #region 绑定脚本执行事件
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
-
         private void myWebBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
 
@@ -233,7 +224,6 @@ namespace 学籍卡打印
         /// Any other value, including those from other columns, returns "", and callers then skip
         /// that field.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private string returnxh(string mc)
         {
             string mc1 = "";
@@ -269,7 +259,6 @@ namespace 学籍卡打印
 
 
         #endregion
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void AddTabPage()
         {
             this.tabControlMyTab.TabPages.Add(new TabPage("新标签页"));
@@ -278,7 +267,6 @@ namespace 学籍卡打印
             this.tabControlMyTab.SelectedTab = tabControlMyTab.TabPages[tabControlMyTab.TabCount - 1];
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStrip1_ItemClicked_1(object sender, ToolStripItemClickedEventArgs e)
         {
             if (e.ClickedItem.Equals(print))
@@ -439,7 +427,6 @@ namespace 学籍卡打印
             }
 
         }
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public bool zc(string yhm)
         {
             bool flag = false;
@@ -480,7 +467,6 @@ namespace 学籍卡打印
             InitializeComponent();
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void mainFrame_Load(object sender, EventArgs e)
         {
             // config.ini 在程序目录下，[update] 的 urlchange 是网址，zcm 是注册码
@@ -504,7 +490,6 @@ namespace 学籍卡打印
         /// <summary>
         /// 当前标签页的浏览器打开网址
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void Navigate(string address)
         {
             TabPage tp = tabControlMyTab.SelectedTab;
@@ -515,7 +500,6 @@ namespace 学籍卡打印
         /// <summary>
         /// 学校识别后打开学籍卡打印页面
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void printXjk(bool zcc, string host_url, string xxid, string xxmc)
         {
             this.Text = "学籍数据批量维护程序--" + xxmc;
@@ -528,7 +512,6 @@ namespace 学籍卡打印
         /// <summary>
         /// 页面脚本 JsAndCSharpInteraction.OnOpenWindow：xsxxSave: 后的 JSON 里 xsxx 作为保存页面的参数
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public void OnOpenWindow(string parmValue)
         {
             if (parmValue.StartsWith("xsxxSave:"))
@@ -543,7 +526,6 @@ namespace 学籍卡打印
         /// <summary>
         /// 页面脚本 JsAndCSharpInteraction.RefreshJsWebBrowser：刷新批量打印页面
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public void RefreshJsWebBrowser()
         {
             TabPage tp = this.tabControlMyTab.TabPages[1];
@@ -675,7 +657,6 @@ namespace 学籍卡打印
                 }
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void qczx()
         {
             // The loop runs backwards so that RemoveAt does not shift rows not yet visited. Rows
@@ -987,7 +968,6 @@ namespace 学籍卡打印
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void printZx_Click(object sender, EventArgs e)
         {
         }
@@ -1007,7 +987,6 @@ namespace 学籍卡打印
         /// 设计器支持所需的方法 - 不要
         /// 使用代码编辑器修改此方法的内容。
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
@@ -1263,7 +1242,6 @@ namespace 学籍卡打印
         class EWebBrowser : System.Windows.Forms.WebBrowser
         {
             SHDocVw.IWebBrowser2 Iwb2;
-            [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
             protected override void AttachInterfaces(object nativeActiveXObject)
             {
                 Iwb2 = (SHDocVw.IWebBrowser2)nativeActiveXObject;
@@ -1272,7 +1250,6 @@ namespace 学籍卡打印
                 Iwb2.Silent = true;//不显示错误，如脚本错误等
                 base.AttachInterfaces(nativeActiveXObject);
             }
-            [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
             protected override void DetachInterfaces()
             {
                 // The interface reference is held only between attach and detach.
