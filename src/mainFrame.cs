@@ -146,10 +146,9 @@ namespace 学籍卡打印
                 string script = "function SaveStudentBaseInfoFrame(){var url='xsd_glgl_renkouxkgb_add.jsp?';document.height='10px';var type='';var isCurrentSend='';var isCurrent=document.getElementById('IsCurrent').value;if('true'==isCurrent){isCurrentSend='1';}else{isCurrentSend='0';}if(document.getElementsByName('newXs'+'Btn')[0].style.display=='none'){type='update_fromXsgl';}else{type='save_fromXsgl';}var url_data={xsxx:document.getElementById('objkey').value+','+document.getElementById('attr2').value+','+document.getElementById('attr3').value+','+document.getElementById('attr5').value+','+document.getElementById('attr7').value+','+document.getElementById('attr8').value+','+isCurrentSend};var parmValue='xsxxSave:'+JSON.stringify(url_data);JsAndCSharpInteraction.OnOpenWindow(parmValue);}";
                 htmlWindow.execScript(script, "javascript");
                 //用IHTMLWindow2对象 
-                Type t = ((Object)htmlWindow).GetType();
+                Type t = htmlWindow.GetType();
                 //用IHTMLWindow2对象  
-                Object o = null;
-                o = t.InvokeMember("xxsrk", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
+                Object o = t.InvokeMember("xxsrk", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
                 // The window value xxsrk is split on commas, and fields 0, 1 and 3 are used. A
                 // value with fewer than four fields throws here.
                 xxid = o.ToString().Split(',')[0];
@@ -274,7 +273,7 @@ namespace 学籍卡打印
 
                 if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 {
-                    filepath = openFileDialog1.FileName.ToString();
+                    filepath = openFileDialog1.FileName;
                     OleDbConnection conn = null;
                     try
                     {
@@ -578,10 +577,9 @@ namespace 学籍卡打印
            
             
             
-            Type t = ((Object)htmlWindow).GetType();
+            Type t = htmlWindow.GetType();
             //用IHTMLWindow2对象  
-            Object o = null;
-            o = t.InvokeMember("status", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
+            Object o = t.InvokeMember("status", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
             // The page reports progress through window.status. Empty means the row has not been
             // submitted yet. "suanle" means do nothing on this tick. Any other value is the result
             // for row jls.
@@ -726,12 +724,11 @@ namespace 学籍卡打印
             if (myWebBrowser.Url.ToString().IndexOf("stdzz_xjkxx_txt_bllb_ay.jsp") != -1 && myWebBrowser.ReadyState == WebBrowserReadyState.Complete)
             {
                 //用IHTMLWindow2对象 
-                Type t = ((Object)htmlWindow).GetType();
+                Type t = htmlWindow.GetType();
                 //用IHTMLWindow2对象  
-                Object o = null;
                 // a12 drives the write step. Empty means the fields have not been written yet.
                 // "AA" means retry. Any other value is stored as the row's result.
-                o = t.InvokeMember("a12", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
+                Object o = t.InvokeMember("a12", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, new Object[] { });
 
                 if (o.ToString().Length == 0)
                 {
@@ -870,7 +867,7 @@ namespace 学籍卡打印
                                 {
                                     timer2.Stop();
                                 }
-                                myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid);
                             }
                             else
                             {
@@ -887,7 +884,7 @@ namespace 学籍卡打印
                                 }
                                 else
                                 {
-                                    myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                    myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid);
                                 }
                             }
                         }
@@ -924,7 +921,7 @@ namespace 学籍卡打印
                                 {
                                     timer2.Stop();
                                 }
-                                myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid);
                             }
                             else
                             {
@@ -943,7 +940,7 @@ namespace 学籍卡打印
                                 }
                                 else
                                 {
-                                    myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                                    myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid);
                                 }
                             }
                         }
@@ -960,7 +957,7 @@ namespace 学籍卡打印
                         }
                         catch
                         {
-                            myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid.ToString());
+                            myWebBrowser.Url = new Uri(host_url + "stdzz_xjkxx_txt_ay.jsp?xsid=" + dataGridView1.Rows[jls].Cells["批内学号"].Value.ToString() + "&xh=" + xxid);
                         }
                     }
                 }
