@@ -745,7 +745,7 @@ namespace 学籍卡打印
                     string by1 = returnxh(dataGridView1.Rows[jls].Cells["备用一"].Value.ToString().Trim());
                     string zzmm = dataGridView1.Rows[jls].Cells["政治面貌"].Value.ToString().Trim();
                     string mz = returnxh(dataGridView1.Rows[jls].Cells["民族"].Value.ToString().Trim());
-                    string zzslt = dataGridView1.Rows[jls].Cells["在职岗位"].Value.ToString().Trim();
+                    string zzgw = dataGridView1.Rows[jls].Cells["在职岗位"].Value.ToString().Trim();
                     string dqszdm = dataGridView1.Rows[jls].Cells["当前所在地（一级）"].Value.ToString().Trim();
                     string dqszdm1 = dataGridView1.Rows[jls].Cells["当前所在地（二级）"].Value.ToString().Trim();
                     string dqszdm2 = dataGridView1.Rows[jls].Cells["当前所在地（三级）"].Value.ToString().Trim();
@@ -754,7 +754,7 @@ namespace 学籍卡打印
                     string qzysbz = dataGridView1.Rows[jls].Cells["情制艺术"].Value.ToString();
                     string rxfs = dataGridView1.Rows[jls].Cells["入学方式"].Value.ToString();
                     string sysd = returnxh(dataGridView1.Rows[jls].Cells["生源地"].Value.ToString().Trim());
-                    string dnzj = dataGridView1.Rows[jls].Cells["组织机构代码"].Value.ToString();
+                    string zzjgdm = dataGridView1.Rows[jls].Cells["组织机构代码"].Value.ToString();
                     string xzmm = returnxh(dataGridView1.Rows[jls].Cells["血型"].Value.ToString().Trim());
 
 
@@ -795,9 +795,9 @@ namespace 学籍卡打印
                     {
                         cz2 = cz2 + "document.getElementById('mz').value='" + mz + "';";
                     }
-                    if (zzslt.Length != 0)
+                    if (zzgw.Length != 0)
                     {
-                        cz2 = cz2 + "document.getElementById('attr22').value='" + EscapeJs(zzslt) + "';";
+                        cz2 = cz2 + "document.getElementById('attr22').value='" + EscapeJs(zzgw) + "';";
                     }
                     if (dqszdm.Length != 0)
                     {
@@ -833,9 +833,9 @@ namespace 学籍卡打印
                     }
                     // The organisation code is written only when it is exactly 6 characters long.
                     // Any other length is left out.
-                    if (dnzj.Length == 6)
+                    if (zzjgdm.Length == 6)
                     {
-                        cz2 = cz2 + "document.getElementById('zzjgdm').value='" + EscapeJs(dnzj) + "';";
+                        cz2 = cz2 + "document.getElementById('zzjgdm').value='" + EscapeJs(zzjgdm) + "';";
                     }
                     if (xzmm.Length != 0)
                     {
